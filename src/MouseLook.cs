@@ -1,0 +1,52 @@
+using UnityEngine;
+
+[AddComponentMenu("Camera-Control/Mouse Look")]
+public class MouseLook : MonoBehaviour
+{
+    public enum RotationAxes
+    {
+        MouseXAndY = 0,
+        MouseX = 1,
+        MouseY = 2
+    }
+
+    public MouseLook.RotationAxes axes;
+    private float rotationY;
+    public float sensitivityX = 15f;
+    public float sensitivityY = 15f;
+
+    public float minimumX = -360f;
+    public float maximumX = 360f;
+
+    public float minimumY = -60f;
+    public float maximumY = 60f;
+
+    private void Update()
+    {
+        if (this.axes == MouseLook.RotationAxes.MouseXAndY)
+        {
+            float num = base.transform.localEulerAngles.y + Input.GetAxis("Mouse X") * this.sensitivityX;
+            this.rotationY += Input.GetAxis("Mouse Y") * this.sensitivityY;
+            this.rotationY = Mathf.Clamp(this.rotationY, this.minimumY, this.maximumY);
+            base.transform.localEulerAngles = new Vector3(-this.rotationY, num, 0f);
+        }
+        else if (this.axes == MouseLook.RotationAxes.MouseX)
+        {
+            base.transform.Rotate(0f, Input.GetAxis("Mouse X") * this.sensitivityX, 0f);
+        }
+        else
+        {
+            this.rotationY += Input.GetAxis("Mouse Y") * this.sensitivityY;
+            this.rotationY = Mathf.Clamp(this.rotationY, this.minimumY, this.maximumY);
+            base.transform.localEulerAngles = new Vector3(-this.rotationY, base.transform.localEulerAngles.y, 0f);
+        }
+    }
+
+    private void Start()
+    {
+        if (base.GetComponent<Rigidbody>())
+        {
+            base.GetComponent<Rigidbody>().freezeRotation = true;
+        }
+    }
+}
