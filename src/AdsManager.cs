@@ -11,6 +11,10 @@ using AdsSDK;
 
 using ChartboostSDK;
 
+public enum Location { PlayNext, Back, Paused, LevelFailed, LevelClear, MainMenu }
+public enum AdsProvider { Admob, UnityAds, Chartboost, AppLovin, AdColony, Vungle }
+public enum BannerSize { Banner, IABBanner, Leaderboard, MediumRectangle, SmartBanner, Custom }
+
 [Serializable]
 public class Banner {
 	public BannerSize	bannerSize;

@@ -175,6 +175,19 @@ public class CrossPromoManager : MonoBehaviour
 
     private void CacheInterstitial()
     {
+        CrossPromoModel model = GetInterstitialCrossPromo();
+        if (model == null)
+        {
+            return;
+        }
+        // The prefab is saved inactive: the handlers go on before the copy wakes, as the view hooks them in Awake.
+        GameObject interObject = Resources.Load(IsDeviceOrientationLandscape() ? Constants.LANDSCAPE_INTER_PREFAB_PATH : Constants.PORTRAIT_INTER_PREFAB_PATH) as GameObject;
+        crossPromoInter = CrossPromoSDK.Utility.CreateChildUI(interObject, this.transform).GetComponent<CrossPromoInterstitialAdView>();
+        crossPromoInter.OnCrossPromoInterCached += OnCrossPromoInterCachedEvent;
+        crossPromoInter.OnCrossPromoInterShown += OnCrossPromoInterShownEvent;
+        crossPromoInter.OnCrossPromoInterClosed += OnCrossPromoInterClosedEvent;
+        crossPromoInter.gameObject.SetActive(true);
+        crossPromoInter.InitAd(model);
     }
 
     private void CacheListView()
@@ -203,6 +216,16 @@ public class CrossPromoManager : MonoBehaviour
             int index = -1;
             CrossPromoModel crossPromo = null;
             index = UnityEngine.Random.Range(0, crossPromoAds.Count);
+            for (int i = 0; i < crossPromoAds.Count && crossPromo == null; i++)
+            {
+                ImageResource image = IsDeviceOrientationLandscape() ? crossPromoAds[index].LandscapeInterImage : crossPromoAds[index].PortraitInterImage;
+                if (crossPromoAds[index].ID != StarterPack.Configuration.SharedInstance.CrossPromoID
+                    && image != null && !string.IsNullOrEmpty(image.ImageURL))
+                {
+                    crossPromo = crossPromoAds[index];
+                }
+                index = (index + 1) % crossPromoAds.Count;
+            }
             return crossPromo;
         }
         else
@@ -308,6 +331,7 @@ public class CrossPromoManager : MonoBehaviour
         ServerData.SharedInstance.OnDataLoadedSuccess -= OnDataLoadedSuccessEventHandler;
         crossPromoAds = list;
         CacheListView();
+        CacheInterstitial();
     }
 
     private void OnDataLoadedFailedEventHandler()
@@ -326,6 +350,7 @@ public class CrossPromoManager : MonoBehaviour
     {
         crossPromoInter.OnCrossPromoInterShown -= OnCrossPromoInterShownEvent;
         isCrossPromoInterCached = false;
+        AnalyticsManager.SharedInstance.LogCrossPromoInterstitialShown(crossPromoInter.Model.GameName);
     }
 
     private void OnCrossPromoInterClosedEvent(bool isClickedOnAd)

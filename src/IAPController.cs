@@ -134,6 +134,15 @@ public class IAPController : MonoBehaviour {
 		if(purchasedProduct.Equals(allProductsIDs[0])){
 			AdsManager.SharedInstance.DisableAllAds ();
 		}
+
+		// Unlock each hero sold for this product (primary value for IAP heroes, secondary for Both)...
+		UserHeroMetadata hero;
+		for (int i = 0; (hero = UserHeroController.SharedInstance.GetUserUnlockMeta (i)) != null; i++) {
+			int product = hero.unlockCriteria == HeroUnlockCriteria.IAP ? hero.primaryUnlockValue : hero.secondaryUnlockValue;
+			if ((hero.unlockCriteria == HeroUnlockCriteria.IAP || hero.unlockCriteria == HeroUnlockCriteria.Both) && purchasedProduct.Equals (allProductsIDs [product])) {
+				UserHeroController.SharedInstance.OnUserHeroUnlockedSuccessfully (i);
+			}
+		}
 	}
 	#endregion Private Methods
 	#endregion Event Recievers

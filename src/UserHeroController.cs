@@ -1,5 +1,7 @@
 using UnityEngine;
 
+public enum HeroUnlockCriteria { VirtualCurrency, IAP, Both, LevelBased }
+
 [System.Serializable]
 public class UserHeroStats
 {

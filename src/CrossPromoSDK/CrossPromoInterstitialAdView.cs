@@ -31,7 +31,7 @@ namespace CrossPromoSDK
         public void InitAd(CrossPromoModel model)
         {
             Model = model;
-            ImageResource resource = null;
+            ImageResource resource = CrossPromoManager.SharedInstance.IsDeviceOrientationLandscape() ? model.LandscapeInterImage : model.PortraitInterImage;
             smartImage.LoadImage(resource);
         }
 

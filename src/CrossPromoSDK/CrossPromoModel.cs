@@ -24,6 +24,8 @@ namespace CrossPromoSDK
 			AndroidID = androidID;
 			AppleID = appleID;
 			BannerImage = banner;
+			PortraitInterImage = portraitInter;
+			LandscapeInterImage = landscapeInter;
 			ListItemImage = listItem;
 		}
 
@@ -52,8 +54,22 @@ namespace CrossPromoSDK
 			obj.BannerImage = ImageResource.CreateObjectFromDictionary (bannerImgDict);
 			obj.ListItemImage = ImageResource.CreateObjectFromDictionary (listImgDict);
 			obj.IconImage = ImageResource.CreateObjectFromDictionary (iconImgDict);
+			obj.PortraitInterImage = CreateOptionalImage (dict, "portraitInterImage", obj.ID + "_portraitInter");
+			obj.LandscapeInterImage = CreateOptionalImage (dict, "landscapeInterImage", obj.ID + "_landscapeInter");
 
 			return obj;
+		}
+
+		/// <summary>
+		/// The interstitial images are optional in the feed; a missing one stays null.
+		/// </summary>
+		static ImageResource CreateOptionalImage (Dictionary<string, object> dict, string key, string imageName)
+		{
+			if (!dict.ContainsKey (key))
+				return null;
+			Dictionary<string, object> imgDict = JsonConvert.DeserializeObject<Dictionary<string, object>> (dict[key].ToString());
+			imgDict.Add("_imgName", imageName);
+			return ImageResource.CreateObjectFromDictionary (imgDict);
 		}
 
 		#endregion /* Private Methods */
@@ -86,6 +102,16 @@ namespace CrossPromoSDK
 		}
 
 		public ImageResource BannerImage {
+			get;
+			private set;
+		}
+
+		public ImageResource PortraitInterImage {
+			get;
+			private set;
+		}
+
+		public ImageResource LandscapeInterImage {
 			get;
 			private set;
 		}

@@ -2,6 +2,8 @@ using UnityEngine;
 using LocalNotifications;
 using System.Collections.Generic;
 
+public enum AccountTitle { CaldaTro, RaldeRen, IxveTia, SelleLin }
+
 namespace StarterPack
 {
 	public class Configuration : MonoBehaviour 
