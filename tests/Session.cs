@@ -16,17 +16,25 @@ internal sealed class Session : IDisposable
 	readonly StringWriter output = new StringWriter ();
 	public readonly string Data, Www;
 
-	public Session (bool feed = false, bool config = false, bool interstitials = false, string data = null)
+	/// <param name="device">Runs on the new device before the first frame (e.g. another platform).</param>
+	public Session (bool feed = false, bool config = false, bool interstitials = false, string data = null, Action device = null, int feedVersion = 1)
 	{
 		Data = data ?? Temp ();
 		Www = Temp ();
 		if (feed)
-			WriteFeed (Www, interstitials);
+			WriteFeed (Www, interstitials, feedVersion);
 		if (config)
 			WriteConfig (Www);
 		Environment.SetEnvironmentVariable ("GAME_WWW_ROOT", Www);
 		Player.Out = output;
-		Program.Boot (Data);
+		if (device != null)
+			Player.Resetting += device;
+		try {
+			Program.Boot (Data);
+		} finally {
+			if (device != null)
+				Player.Resetting -= device;
+		}
 	}
 
 	static string Temp ()
@@ -37,9 +45,9 @@ internal sealed class Session : IDisposable
 	}
 
 	/// <summary>Starts the game and waits until the main menu shows.</summary>
-	public static Session AtMainMenu (bool feed = false, bool config = false, bool interstitials = false)
+	public static Session AtMainMenu (bool feed = false, bool config = false, bool interstitials = false, Action device = null)
 	{
-		var session = new Session (feed, config, interstitials);
+		var session = new Session (feed, config, interstitials, null, device);
 		session.Run ("wait 3");
 		return session;
 	}
@@ -55,13 +63,17 @@ internal sealed class Session : IDisposable
 		return output.ToString ().Substring (start);
 	}
 
-	public static GameObject Find (string name) { return GameObject.Find (name); }
+	/// <summary>The first active object (or any, with includeInactive) named so, or whose path ends in /name.</summary>
+	public static GameObject Find (string name, bool includeInactive = false)
+	{
+		return Player.AllObjects (!includeInactive).FirstOrDefault (o => o.name == name || o.transform.Path == name || o.transform.Path.EndsWith ("/" + name));
+	}
 
 	public static string Text (string name) { return Find (name).GetComponent<Text> ().text; }
 
 	public static bool Active (string path)
 	{
-		GameObject go = Player.AllObjects (false).FirstOrDefault (o => o.transform.Path.EndsWith (path));
+		GameObject go = Find (path, true);
 		return go != null && go.activeInHierarchy;
 	}
 
