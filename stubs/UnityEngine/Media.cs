@@ -12,6 +12,8 @@ namespace UnityEngine
 	public class WWW : YieldInstruction
 	{
 		static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds (5) };
+		/// <summary>Downloads in flight: while there are any, frames take their real time, as on the device.</summary>
+		internal static int pending;
 		readonly Task<byte[]> download;
 		byte[] data;
 		string failure;
@@ -29,8 +31,11 @@ namespace UnityEngine
 					data = File.ReadAllBytes (file);
 				else
 					failure = "404 Not Found";
-			} else
+			} else {
+				System.Threading.Interlocked.Increment (ref pending);
 				download = client.GetByteArrayAsync (uri);
+				download.ContinueWith (t => System.Threading.Interlocked.Decrement (ref pending));
+			}
 		}
 
 		public bool isDone { get { return download == null || download.IsCompleted; } }

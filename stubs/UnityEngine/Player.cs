@@ -345,6 +345,8 @@ namespace UnityEngine
 		/// <summary>One simulated frame of the fixed step.</summary>
 		public static void Frame ()
 		{
+			if (WWW.pending > 0)
+				System.Threading.Thread.Sleep ((int)(Step * 1000));
 			frame++;
 			Time.unscaledDeltaTime = Step;
 			Time.deltaTime = Step * Time.timeScale;
