@@ -24,7 +24,9 @@ namespace AdColony
 		static bool configured;
 
 		public static event Action<InterstitialAd> OnRequestInterstitial;
+#pragma warning disable CS0067 // the stand-in's ads never expire
 		public static event Action<InterstitialAd> OnExpiring;
+#pragma warning restore CS0067
 		public static event Action<string, bool, string, int> OnRewardGranted;
 
 		static Ads () { Player.Resetting += () => configured = false; }

@@ -9,15 +9,13 @@ namespace GoogleMobileAds.Api
 	public class AdSize
 	{
 		readonly string label;
-		public int Width { get; private set; }
-		public int Height { get; private set; }
-		public AdSize (int width, int height) : this (width, height, width + "x" + height) { }
-		AdSize (int width, int height, string label) { Width = width; Height = height; this.label = label; }
-		public static readonly AdSize Banner = new AdSize (320, 50, "Banner");
-		public static readonly AdSize IABBanner = new AdSize (468, 60, "IABBanner");
-		public static readonly AdSize Leaderboard = new AdSize (728, 90, "Leaderboard");
-		public static readonly AdSize MediumRectangle = new AdSize (300, 250, "MediumRectangle");
-		public static readonly AdSize SmartBanner = new AdSize (0, 0, "SmartBanner");
+		public AdSize (int width, int height) { label = width + "x" + height; }
+		AdSize (string label) { this.label = label; }
+		public static readonly AdSize Banner = new AdSize ("Banner");
+		public static readonly AdSize IABBanner = new AdSize ("IABBanner");
+		public static readonly AdSize Leaderboard = new AdSize ("Leaderboard");
+		public static readonly AdSize MediumRectangle = new AdSize ("MediumRectangle");
+		public static readonly AdSize SmartBanner = new AdSize ("SmartBanner");
 		public override string ToString () { return label; }
 	}
 

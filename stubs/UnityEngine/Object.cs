@@ -70,7 +70,6 @@ namespace UnityEngine
 		[NonSerialized] internal bool activeSelfField = true, prefab, keep;
 		[NonSerialized] Transform transformField;
 		public string tag = "Untagged";
-		public int layer;
 
 		public GameObject (string name = "GameObject", params Type[] components)
 		{
@@ -230,8 +229,6 @@ namespace UnityEngine
 
 		public void InvokeRepeating (string methodName, float time, float repeatRate) { Player.AddInvoke (this, methodName, time, repeatRate); }
 
-		public void CancelInvoke () { Player.invokes.RemoveAll (i => i.owner == this); }
-
 		public void CancelInvoke (string methodName) { Player.invokes.RemoveAll (i => i.owner == this && i.method == methodName); }
 
 		public Coroutine StartCoroutine (IEnumerator routine) { return Player.StartCoroutine (this, routine, null); }
@@ -242,8 +239,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine (string methodName) { Player.coroutines.RemoveAll (c => c.owner == this && c.methodName == methodName); }
-
-		public void StopAllCoroutines () { Player.coroutines.RemoveAll (c => c.owner == this); }
 	}
 
 	public class Transform : Component, IEnumerable

@@ -409,7 +409,6 @@ namespace UnityEngine
 		{
 			var go = new GameObject (source.name, source.transform is RectTransform ? new[] { typeof (RectTransform) } : new Type[0]);
 			go.tag = source.tag;
-			go.layer = source.layer;
 			go.activeSelfField = source.activeSelfField;
 			map [source] = go;
 			map [source.transform] = go.transform;
@@ -429,7 +428,7 @@ namespace UnityEngine
 		{
 			for (Type t = source.GetType (); t != stop && t != null; t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields (BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-					if (!f.IsNotSerialized && !typeof (Delegate).IsAssignableFrom (f.FieldType))
+					if (!f.IsDefined (typeof (NonSerializedAttribute), false) && !typeof (Delegate).IsAssignableFrom (f.FieldType))
 						f.SetValue (target, CopyValue (f.GetValue (source), map));
 		}
 

@@ -16,7 +16,6 @@ namespace UnityEngine.Events
 		[NonSerialized] List<UnityAction> runtime = new List<UnityAction> ();
 
 		public void AddListener (UnityAction call) { runtime.Add (call); }
-		public void RemoveAllListeners () { runtime.Clear (); }
 
 		/// <summary>Adds a listener as a saved scene would hold it.</summary>
 		public void AddPersistentListener (Object target, string method, params object[] args) { persistent.Add ((target, method, args)); }
