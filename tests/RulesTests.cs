@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.IO;
 using GameAnalyticsSDK;
 using GameAnalyticsSDK.Events;
 using GameAnalyticsSDK.Wrapper;
@@ -10,12 +9,7 @@ using Xunit;
 
 public class RulesTests
 {
-	static string FreshDevice ()
-	{
-		string dir = Path.Combine (Path.GetTempPath (), "game-tests", System.Guid.NewGuid ().ToString ("N"));
-		Player.Reset (dir);
-		return dir;
-	}
+	static void FreshDevice () { Player.Reset (Session.Temp ()); }
 
 	[Fact] // 23
 	public void SecurePrefsRoundTripEncryptedAndFallBackToDefaults ()

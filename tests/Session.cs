@@ -37,7 +37,7 @@ internal sealed class Session : IDisposable
 		}
 	}
 
-	static string Temp ()
+	internal static string Temp ()
 	{
 		string dir = Path.Combine (Path.GetTempPath (), "game-tests", Guid.NewGuid ().ToString ("N"));
 		Directory.CreateDirectory (dir);
@@ -66,7 +66,7 @@ internal sealed class Session : IDisposable
 	/// <summary>The first active object (or any, with includeInactive) named so, or whose path ends in /name.</summary>
 	public static GameObject Find (string name, bool includeInactive = false)
 	{
-		return Player.AllObjects (!includeInactive).FirstOrDefault (o => o.name == name || o.transform.Path == name || o.transform.Path.EndsWith ("/" + name));
+		return Player.AllObjects (!includeInactive).FirstOrDefault (o => Player.Matches (o, name));
 	}
 
 	public static string Text (string name) { return Find (name).GetComponent<Text> ().text; }

@@ -474,7 +474,7 @@ namespace UnityEngine
 
 		static string PathOf (GameObject go) { return go.transform.Path; }
 
-		static bool Matches (GameObject go, string name) { return go.name == name || PathOf (go) == name || PathOf (go).EndsWith ("/" + name); }
+		internal static bool Matches (GameObject go, string name) { return go.name == name || PathOf (go) == name || PathOf (go).EndsWith ("/" + name); }
 
 		/// <summary>A button takes touches through its image: one whose image is off is neither seen nor clicked.</summary>
 		static bool Visible (Button button)
