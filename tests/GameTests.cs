@@ -253,6 +253,8 @@ public class GameTests
 			hero.position = new Vector3 (0, 0, -100);
 			game.Run ("wait 0.1");
 			Assert.Equal ("(0.00, -95.00, -150.00)", map.enemies [2].icon.transform.position.ToString ());
+			game.Run ("mouse 3 0");
+			Assert.Equal (225, Find ("MiniMapCamera").transform.eulerAngles.y, 2);
 			GameObject icon = map.enemies [0].icon;
 			game.Run ("send Monster1 Die");
 			Assert.Equal (2, map.enemies.Count);

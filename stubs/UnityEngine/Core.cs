@@ -68,7 +68,10 @@ namespace UnityEngine
 			get {
 				double m12 = 2 * (y * z - w * x), m10 = 2 * (x * y + w * z), m11 = 1 - 2 * (x * x + z * z);
 				double m02 = 2 * (x * z + w * y), m22 = 1 - 2 * (x * x + y * y);
-				return new Vector3 (Wrap (Math.Asin (Math.Max (-1, Math.Min (1, -m12)))), Wrap (Math.Atan2 (m02, m22)), Wrap (Math.Atan2 (m10, m11)));
+				float pitch = Wrap (Math.Asin (Math.Max (-1, Math.Min (1, -m12))));
+				if (Math.Abs (m12) > 0.999999) // gimbal lock: roll 0, the whole turn in yaw
+					return new Vector3 (pitch, Wrap (Math.Atan2 (2 * (w * y - x * z), 1 - 2 * (y * y + z * z))), 0);
+				return new Vector3 (pitch, Wrap (Math.Atan2 (m02, m22)), Wrap (Math.Atan2 (m10, m11)));
 			}
 		}
 

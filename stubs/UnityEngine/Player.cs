@@ -486,10 +486,10 @@ namespace UnityEngine
 		static void Show (string name)
 		{
 			if (name != null) {
-				GameObject go = AllObjects (false).FirstOrDefault (o => Matches (o, name));
-				if (go == null)
+				List<GameObject> found = AllObjects (false).Where (o => Matches (o, name)).ToList ();
+				if (found.Count == 0)
 					Print ("no object " + name);
-				else
+				foreach (GameObject go in found)
 					Print (PathOf (go) + (go.activeInHierarchy ? "" : " (inactive)") + ": position " + go.transform.position + ", rotation " + go.transform.eulerAngles
 						+ ", scale " + go.transform.localScale + ", components " + string.Join (", ", go.components.Select (c => c.GetType ().Name)));
 				return;
@@ -554,7 +554,7 @@ namespace UnityEngine
 					Send (mb, "OnApplicationPause", words [0] == "pause");
 				break;
 			case "show":
-				Show (arg);
+				Show (arg == null ? null : line.Substring (4).Trim ());
 				break;
 			case "quit":
 				Application.Quit ();
