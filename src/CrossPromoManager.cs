@@ -180,7 +180,7 @@ public class CrossPromoManager : MonoBehaviour
         {
             return;
         }
-        // The prefab is saved inactive: the handlers go on before the copy wakes, as the view hooks them in Awake.
+        // The prefab is saved inactive, so the copy is woken before it loads its image.
         GameObject interObject = Resources.Load(IsDeviceOrientationLandscape() ? Constants.LANDSCAPE_INTER_PREFAB_PATH : Constants.PORTRAIT_INTER_PREFAB_PATH) as GameObject;
         crossPromoInter = CrossPromoSDK.Utility.CreateChildUI(interObject, this.transform).GetComponent<CrossPromoInterstitialAdView>();
         crossPromoInter.OnCrossPromoInterCached += OnCrossPromoInterCachedEvent;
@@ -245,7 +245,7 @@ public class CrossPromoManager : MonoBehaviour
             int index = -1;
             CrossPromoModel crossPromo = null;
             index = UnityEngine.Random.Range(0, crossPromoAds.Count);
-            while (crossPromo == null)
+            for (int i = 0; i < crossPromoAds.Count && crossPromo == null; i++)
             {
                 if (!crossPromoBanners.ContainsKey(crossPromoAds[index].ID)
                     && crossPromoAds[index].ID != StarterPack.Configuration.SharedInstance.CrossPromoID
@@ -270,7 +270,7 @@ public class CrossPromoManager : MonoBehaviour
             int index = -1;
             CrossPromoModel crossPromo = null;
             index = UnityEngine.Random.Range(0, crossPromoAds.Count);
-            while (crossPromo == null)
+            for (int i = 0; i < crossPromoAds.Count && crossPromo == null; i++)
             {
                 if (!crossPromoIcons.ContainsKey(crossPromoAds[index].ID)
                     && crossPromoAds[index].ID != StarterPack.Configuration.SharedInstance.CrossPromoID
@@ -287,6 +287,10 @@ public class CrossPromoManager : MonoBehaviour
     private List<CrossPromoModel> GetListCrossPromos()
     {
         List<CrossPromoModel> models = new List<CrossPromoModel>();
+        if (crossPromoAds.Count == 0)
+        {
+            return models;
+        }
         int index = UnityEngine.Random.Range(0, crossPromoAds.Count);
         CrossPromoModel model = null;
         int counter = index;
@@ -309,7 +313,7 @@ public class CrossPromoManager : MonoBehaviour
             int index = -1;
             List<CrossPromoModel> crossPromos = new List<CrossPromoModel>();
             index = UnityEngine.Random.Range(0, crossPromoAds.Count);
-            while (crossPromos.Count < count && crossPromos.Count < crossPromoAds.Count)
+            for (int i = 0; i < crossPromoAds.Count && crossPromos.Count < count; i++)
             {
                 if (crossPromoAds[index].ID != StarterPack.Configuration.SharedInstance.CrossPromoID
                     && !string.IsNullOrEmpty(crossPromoAds[index].IconImage.ImageURL))
@@ -424,7 +428,6 @@ public class CrossPromoManager : MonoBehaviour
 
     private void OnCrossPromoListShownHandler()
     {
-        crossPromoListView.OnCrossPromoListShown -= OnCrossPromoListShownHandler;
         isCrossPromoListDisplayed = true;
         if (OnMoreGamesDisplayed != null)
         {
@@ -448,7 +451,6 @@ public class CrossPromoManager : MonoBehaviour
 
     private void OnPlayGameClicked()
     {
-        crossPromoListView.OnCrossPromoPlayGameClicked -= OnPlayGameClicked;
         crossPromoListView.gameObject.SetActive(false);
         isCrossPromoListDisplayed = false;
 

@@ -60,7 +60,8 @@ public class LazyImageLoader : MonoBehaviour
 
 		if (string.IsNullOrEmpty (www.error))
 		{
-			byte[] bytes = www.texture.EncodeToPNG ();
+			Texture2D texture = www.texture;
+			byte[] bytes = texture.EncodeToPNG ();
 
 			// create directory if not exists
 			Utility.CreateDirectoryIfNotExists ();
@@ -69,10 +70,10 @@ public class LazyImageLoader : MonoBehaviour
 			File.WriteAllBytes (Utility.GetImageDownloadPath(imgRes.ImageName), bytes);
 
 			SetSprite (Sprite.Create (
-				www.texture,
+				texture,
 				new Rect (0, 0, 
-					www.texture.width, 
-					www.texture.height), 
+					texture.width, 
+					texture.height), 
 				new Vector2 (0.5F, 0.5F)));
 		}
 		else

@@ -99,7 +99,7 @@ public class MiniMapUI : MonoBehaviour {
 	}
 
 	// Use this for initialization
-	void Start () {
+	void Awake () {
 		enemies = new List<MapIcon> ();
 		mainCamera = GameObject.FindGameObjectWithTag ("MainCamera").transform;
 	}

@@ -80,7 +80,7 @@ public class RateUs : MonoBehaviour
         rateButton.SetActive(true);
         cancelButton.SetActive(true);
         starsRated = starCount;
-        if (starsRated <= 0)
+        if (starsRated <= 3)
         {
             feebackText.gameObject.SetActive(true);
             UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(feebackText.gameObject);
@@ -116,7 +116,7 @@ public class RateUs : MonoBehaviour
 
     public void OnRateClicked()
     {
-        if(starsRated <= 0)
+        if(starsRated <= 3)
         {
             //Feedback code...
             string emailAddress = StarterPack.Configuration.SharedInstance.SupportEmail;

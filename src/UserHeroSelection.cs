@@ -122,7 +122,7 @@ public class UserHeroSelection : MonoBehaviour
 
     public void ShowSelectedHero()
     {
-        if (userHeroes[0] == null)
+        if (userHeroes == null || userHeroes.Length == 0 || userHeroes[0] == null)
         {
             InitHeroReferences();
         }

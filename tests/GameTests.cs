@@ -317,11 +317,11 @@ public class GameTests
 			Assert.False (Active ("RateUsPopup"));
 			Assert.Equal (1, PlayerPrefs.GetInt ("isRated"));
 
-			game.Run ("click RateUs", "click Dislike");
+			game.Run ("click RateUs", "click Star3");
 			Assert.Equal ("Feedback", Text ("Rate/Text"));
 			Assert.Same (Find ("Feedback"), UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
 			game.Run ("type Feedback Too hard");
-			Assert.Contains ("OpenURL: mailto:support3@mail.example?subject=Feedback%20-%20City%20Heroes&body=Review%3A%200%20Stars%0D%0A%0D%0AToo%20hard",
+			Assert.Contains ("OpenURL: mailto:support3@mail.example?subject=Feedback%20-%20City%20Heroes&body=Review%3A%203%20Stars%0D%0A%0D%0AToo%20hard",
 				game.Run ("click Rate"));
 
 			PlayerPrefs.SetInt ("isRated", 0);

@@ -54,11 +54,24 @@ public class ServiceTests
 		}
 	}
 
+	/// <summary>Edits the cross-promo server's feed before the game's first frame asks for it.</summary>
+	static System.Action EditFeed (System.Func<string, string> edit)
+	{
+		return () => {
+			string feed = Path.Combine (System.Environment.GetEnvironmentVariable ("GAME_WWW_ROOT"), "crosspromo-prod.example", "crossPromos.json");
+			File.WriteAllText (feed, edit (File.ReadAllText (feed)));
+		};
+	}
+
 	[Fact] // 18
 	public void MoreGamesListsOtherGamesWithImagesKeptByHashAndReportsItself ()
 	{
 		string data;
-		using (var game = AtMainMenu (feed: true)) {
+		using (var game = new Session (feed: true)) {
+			int displayed = 0;
+			CrossPromoManager.SharedInstance.OnMoreGamesDisplayed += () => displayed++;
+			game.Run ("wait 3");
+			Assert.Equal (1, displayed);
 			string screen = game.Run ("show");
 			Assert.Contains ("CrossPromoMoreGames(Clone)/Content/102 (image 600x350)", screen);
 			Assert.Contains ("CrossPromoMoreGames(Clone)/Content/103 (image 600x350)", screen);
@@ -68,8 +81,24 @@ public class ServiceTests
 			Assert.Equal (Sha1 (Png (600, 350)), Utility.GetSHA1Hash (saved));
 			Assert.Contains ("OpenURL: market://details?id=com.example.102", game.Run ("click Content/102"));
 			Assert.Contains ("CrossPromo:MoreGames:Clicked:Sky Racer", game.Output);
+			// Shown again once Play closed it: reported, and Play closes it again.
+			game.Run ("click Play");
+			Assert.True (CrossPromoManager.SharedInstance.ShowMoreGamesIfLoaded ());
+			Assert.Equal (2, displayed);
+			Assert.True (CrossPromoManager.SharedInstance.IsMoreGamesDisplayed ());
+			game.Run ("click Play");
+			Assert.False (Active ("CrossPromoMoreGames(Clone)"));
+			Assert.False (CrossPromoManager.SharedInstance.IsMoreGamesDisplayed ());
 			data = game.Data;
 		}
+		// On iPhone the games with an App Store id are listed; a feed with none leaves More Games off.
+		using (var game = AtMainMenu (feed: true, device: () => Application.platform = RuntimePlatform.IPhonePlayer)) {
+			string screen = game.Run ("show");
+			Assert.Contains ("CrossPromoMoreGames(Clone)/Content/102 (image 600x350)", screen);
+			Assert.DoesNotContain ("Content/103", screen);
+		}
+		using (var game = AtMainMenu (feed: true, device: EditFeed (json => "[]")))
+			Assert.False (CrossPromoManager.SharedInstance.IsMoreGamesDisplayed ());
 		// Same feed version: the saved copy and the saved images serve without the server's files.
 		using (var game = new Session (feed: true, data: data)) {
 			Directory.Delete (Path.Combine (game.Www, "crosspromo-prod.example", "img"), true);
@@ -104,6 +133,14 @@ public class ServiceTests
 			Assert.Contains ("UI/ExitDialog/ExitAd1 (image 128x128)", printed);
 			Assert.Contains ("CrossPromo:QuitPopup:Shown:", printed);
 			Assert.Contains ("CrossPromo:QuitPopup:Clicked:", game.Run ("click ExitAd2"));
+		}
+		// 103 has no banner or icon image: 102 fills and keeps them, and fills one exit ad.
+		string url = "https://crosspromo-prod.example/img/103";
+		using (var game = AtMainMenu (feed: true, device: EditFeed (json => json.Replace (url + "bannerImage.png", "").Replace (url + "iconImage.png", "")))) {
+			game.Run ("click Play", "click Play", "click Back", "wait 5");
+			Assert.Equal (102, Find ("CrossPromoBanner").GetComponent<CrossPromoBannerAdView> ().Model.ID);
+			Assert.Equal (102, Find ("CrossPromoIcon").GetComponent<CrossPromoIconAdView> ().Model.ID);
+			Assert.Equal (102, Find ("ExitAd1", true).GetComponent<CrossPromoExitAdView> ().Model.ID);
 		}
 	}
 

@@ -116,7 +116,7 @@ internal sealed class Session : IDisposable
 			kinds ["landscapeInterImage"] = new[] { 1280, 720 };
 		var feed = new List<object> ();
 		foreach (var (id, name) in new[] { (101, "City Heroes"), (102, "Sky Racer"), (103, "Zombie Hunt") }) {
-			var game = new Dictionary<string, object> { { "_id", id }, { "_isEnabled", true }, { "gameName", name }, { "appleID", "" }, { "androidID", "com.example." + id } };
+			var game = new Dictionary<string, object> { { "_id", id }, { "_isEnabled", true }, { "gameName", name }, { "appleID", id == 102 ? "1020" : "" }, { "androidID", "com.example." + id } };
 			foreach (var kind in kinds) {
 				byte[] png = Png (kind.Value [0], kind.Value [1]);
 				File.WriteAllBytes (Path.Combine (host, "img", id + kind.Key + ".png"), png);

@@ -17,7 +17,7 @@ namespace CrossPromoSDK
 
         void Awake()
         {
-            smartImage.OnImageLoaded += OnCrossPromoInterCached;
+            smartImage.OnImageLoaded += () => { if (OnCrossPromoInterCached != null) OnCrossPromoInterCached(); };
         }
 
         void Update()

@@ -62,12 +62,14 @@ namespace CrossPromoSDK
                     g.gameObject.SetActive(true);
             }
 
+            // The first time, the items' shown events fire the list's shown event once all are shown.
+            bool isShownBefore = shownCount >= listItemViews.Count;
             for (int counter = 0; counter < listItemViews.Count; counter++)
             {
                 listItemViews[counter].ShowAd();
             }
 
-            if (OnCrossPromoListShown != null)
+            if (isShownBefore && OnCrossPromoListShown != null)
             {
                 OnCrossPromoListShown();
             }

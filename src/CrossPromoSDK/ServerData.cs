@@ -157,6 +157,8 @@ namespace CrossPromoSDK
 				#if UNITY_ANDROID
 				myPlatformID = dict["androidID"].ToString();
 				#endif
+				if (Application.platform == RuntimePlatform.IPhonePlayer)
+					myPlatformID = dict["appleID"].ToString();
 
 				//Parse the data only if data for the current platform is available.
 				if(bool.Parse(dict ["_isEnabled"].ToString()) && !string.IsNullOrEmpty(myPlatformID))
