@@ -141,12 +141,10 @@ public class MiniMapUI : MonoBehaviour {
 				
 					// Pins a distant enemy at destinationMaxDistance in its direction: at 190
 					// units with a max of 95, the offset is scaled by 0.5.
-					Vector3 tempVec = enemy.destination.position - player.position;
-					float temp;
-					temp = destinationMaxDistance / dis;
-					tempVec = tempVec * temp;
+					Vector3 offset = enemy.destination.position - player.position;
+					offset = offset * (destinationMaxDistance / dis);
 					// Distance includes height, so the flat offset can land inside the 95 ring.
-					enemy.icon.transform.position = new Vector3 (player.transform.position.x+tempVec.x, mapUI.mapPlane.position.y + 5, player.transform.position.z+tempVec.z);
+					enemy.icon.transform.position = new Vector3 (player.transform.position.x+offset.x, mapUI.mapPlane.position.y + 5, player.transform.position.z+offset.z);
 				}
 				//Rotate denstinaton icon respect to its world y value
 				enemy.icon.transform.rotation = Quaternion.Euler (90, enemy.destination.eulerAngles.y, 0);

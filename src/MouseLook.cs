@@ -10,7 +10,7 @@ public class MouseLook : MonoBehaviour
         MouseY = 2
     }
 
-    public MouseLook.RotationAxes axes;
+    public RotationAxes axes;
     private float rotationY;
     public float sensitivityX = 15f;
     public float sensitivityY = 15f;
@@ -23,30 +23,30 @@ public class MouseLook : MonoBehaviour
 
     private void Update()
     {
-        if (this.axes == MouseLook.RotationAxes.MouseXAndY)
+        if (this.axes == RotationAxes.MouseXAndY)
         {
-            float num = base.transform.localEulerAngles.y + Input.GetAxis("Mouse X") * this.sensitivityX;
+            float rotationX = transform.localEulerAngles.y + Input.GetAxis("Mouse X") * this.sensitivityX;
             this.rotationY += Input.GetAxis("Mouse Y") * this.sensitivityY;
             this.rotationY = Mathf.Clamp(this.rotationY, this.minimumY, this.maximumY);
-            base.transform.localEulerAngles = new Vector3(-this.rotationY, num, 0f);
+            transform.localEulerAngles = new Vector3(-this.rotationY, rotationX, 0f);
         }
-        else if (this.axes == MouseLook.RotationAxes.MouseX)
+        else if (this.axes == RotationAxes.MouseX)
         {
-            base.transform.Rotate(0f, Input.GetAxis("Mouse X") * this.sensitivityX, 0f);
+            transform.Rotate(0f, Input.GetAxis("Mouse X") * this.sensitivityX, 0f);
         }
         else
         {
             this.rotationY += Input.GetAxis("Mouse Y") * this.sensitivityY;
             this.rotationY = Mathf.Clamp(this.rotationY, this.minimumY, this.maximumY);
-            base.transform.localEulerAngles = new Vector3(-this.rotationY, base.transform.localEulerAngles.y, 0f);
+            transform.localEulerAngles = new Vector3(-this.rotationY, transform.localEulerAngles.y, 0f);
         }
     }
 
     private void Start()
     {
-        if (base.GetComponent<Rigidbody>())
+        if (GetComponent<Rigidbody>())
         {
-            base.GetComponent<Rigidbody>().freezeRotation = true;
+            GetComponent<Rigidbody>().freezeRotation = true;
         }
     }
 }
