@@ -302,7 +302,7 @@ public class CrossPromoManager : MonoBehaviour
             {
                 models.Add(model);
             }
-        } while (counter != index && models.Count < 5);
+        } while (counter != index && models.Count < Constants.LIST_ITEMS_MAX_THRESHOLD);
         return models;
     }
 

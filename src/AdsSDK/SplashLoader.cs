@@ -23,7 +23,7 @@ namespace AdsSDK
 		// Use this for initialization
 		void Start ()
 		{
-			versionTxt.text = "v" + Application.version + "." + 7;
+			versionTxt.text = "v" + Application.version + "." + Constants.DISPLAY_VERSION;
 
 			if (AdsManager.SharedInstance.IsTestEnabled == false && string.IsNullOrEmpty (AdsManager.SharedInstance.GameID)) {
 				Debug.LogError ("Set GameID in AdsManager");

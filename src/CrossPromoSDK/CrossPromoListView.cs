@@ -37,7 +37,7 @@ namespace CrossPromoSDK
 
                 RectTransform rectTrans = listItem.GetComponent<RectTransform>();
 				
-                rectTrans.sizeDelta = new Vector2(0, 350);
+                rectTrans.sizeDelta = new Vector2(0, Constants.LIST_ITEM_HEIGHT);
 
                 itemView.OnCrossPromoListItemCached += OnListItemCached;
                 itemView.OnCrossPromoListItemShown += OnListItemShown;
