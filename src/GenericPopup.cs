@@ -47,7 +47,7 @@ public class GenericPopup : MonoBehaviour
 		string buttonTitle2 = "", Action<GameObject> buttonClickEvent2 = null,
 		string buttonTitle3 = "", Action<GameObject> buttonClickEvent3 = null)
 	{
-		GameObject go = GameObject.Instantiate (popupPrefab, transform) as GameObject;
+		GameObject go = GameObject.Instantiate (popupPrefab, transform);
 		go.transform.localScale = Vector3.one;
 		go.transform.localPosition = Vector3.zero;
 		RectTransform rect = go.GetComponent<RectTransform> ();

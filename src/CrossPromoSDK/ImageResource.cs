@@ -12,8 +12,7 @@ namespace CrossPromoSDK
 		/// </summary>
 		private ImageResource()
 		{
-			string str = string.Empty;
-			Hash = str;
+			Hash = string.Empty;
 			ImageURL = Hash;
 			ImageName = ImageURL;
 		}

@@ -71,7 +71,7 @@ namespace CrossPromoSDK
 
 		public static GameObject CreateChildUI(GameObject prefab, Transform parent)
 		{
-			GameObject go = GameObject.Instantiate (prefab, parent) as GameObject;
+			GameObject go = GameObject.Instantiate (prefab, parent);
 			go.transform.localScale = Vector3.one;
 			RectTransform rect = go.GetComponent<RectTransform> ();
 			rect.anchoredPosition = Vector2.zero;
